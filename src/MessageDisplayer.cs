@@ -1,0 +1,20 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MessageDisplayer : MonoBehaviour
+{
+    public Image profilePicture;
+    public TMP_Text sender;
+    public TMP_Text message;
+    public Sender writer;
+
+
+    public void SetMessageDisplayer(Message message)
+    {
+        profilePicture.sprite = message.writer.profilePic;
+        sender.text = message.writer.senderName;
+        // The text of the message is not set here.
+        writer = message.writer.sender;
+    }
+}
