@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour
         tutorialManager.gameObject.SetActive(false);
         BrowserCanvas.gameObject.SetActive(true);
         ChatCanvas.gameObject.SetActive(false);
-        timer.UpdateTimer(levels[levelIndex].timeLimitMinutes);
+        timer.UpdateTimer(levels[levelIndex].timeLimitMinutes * 60);
         timer.TimerOn = true;
         EnableFallacies();
         // The dictionary is cleared and rebuilt from this level's sentences so Add does not throw
@@ -321,7 +321,7 @@ public class GameManager : MonoBehaviour
         // less never updates the timer.
         if (levels[levelIndex].timeLimitMinutes > 0 && levelIndex != 1)
         {
-            timer.UpdateTimer(levels[levelIndex].timeLimitMinutes);
+            timer.UpdateTimer(levels[levelIndex].timeLimitMinutes * 60);
             
         }
     }

@@ -47,7 +47,7 @@ public class SearchEngine : MonoBehaviour
         if (tutorialMode)
         {
             GameManager.instance.tutorialManager.DisplaySpeechBubble(2);
-            GameManager.instance.TutorialNextPanel(2);
+            GameManager.instance.TutorialNextPanel.Invoke(2);
         }
 
         // The article view and search field are reset before the duplicate check, so even a
@@ -148,7 +148,7 @@ public class SearchEngine : MonoBehaviour
         if (tutorialMode)
         {
             GameManager.instance.tutorialManager.DisplaySpeechBubble(6);
-            GameManager.instance.TutorialNextPanel(6);
+            GameManager.instance.TutorialNextPanel.Invoke(6);
             tutorialMode = false;
         }
         displaySearchResultsText.text = displayLinkSearchText;

@@ -61,7 +61,7 @@ public class SubjectDisplayer : MonoBehaviour, IPointerClickHandler
         if (tutorialMode)
         {
             GameManager.instance.tutorialManager.DisplaySpeechBubble(12);
-            GameManager.instance.TutorialNextPanel(12);
+            GameManager.instance.TutorialNextPanel.Invoke(12);
             tutorialMode = false;
         }
 

@@ -9,4 +9,6 @@ public class Writer : ScriptableObject
     public string senderName;
     public Sprite profilePic;
     public Sender sender;
+
+    public enum Sender { Me, Recipient }
 }
