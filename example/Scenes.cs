@@ -131,13 +131,16 @@ public static class Scenes
         tutorial.minPoints = 3;
         tutorial.articles.Add(Article("Wet Hair Makes You Ill", "https://www.healthtalk.com/wet-hair", "Why you should never sleep with wet hair.",
             Sentence("Either you dry your hair or you will catch a cold. ", colds, FallacyType.BlackOrWhite),
-            Sentence("Everybody knows that wet hair makes you sick. ", hair, FallacyType.Bandwagon),
+            Sentence("Everybody knows that wet hair makes you sick. ", colds, FallacyType.Bandwagon),
             Sentence("Colds are caused by viruses, not by wet hair. ", colds, isTrue: true, isRelevantFact: true),
             Sentence("Hair grows about a centimetre a month. ", hair, isTrue: true),
             Sentence("Cold air alone gives you a cold. ", colds)));
         tutorial.articles.Add(Article("How Colds Spread", "https://www.sciencedaily.org/colds", "What really gives you a cold.",
+            Sentence("Millions of people dry their hair, so it must help. ", hair, FallacyType.Bandwagon),
             Sentence("A cold spreads from person to person. ", colds, isTrue: true, isRelevantFact: true),
             Sentence("Wet hair weakens the immune system. ", hair)));
+        tutorial.articles.Add(Article("Hair Care Tips", "https://www.hairtoday.com/tips", "How to look after your hair.",
+            Sentence("Brushing wet hair can break it. ", hair, isTrue: true)));
 
         Level last = Asset<Level>("Level 1");
         last.personalIncredulity = true;

@@ -76,7 +76,7 @@ public class ArticleDisplayer : MonoBehaviour, IPointerClickHandler
             TMP_LinkInfo linkInfo = displayText.textInfo.linkInfo[linkIndex];
             linkID = linkInfo.GetLinkID();
             //You cannot move the same sentence twice.
-            if (GameManager.instance.sentencesAssignedToFallacies.Contains(GameManager.instance.clickedSentence))
+            if (GameManager.instance.sentencesAssignedToFallacies.Contains(GameManager.dictionary[linkID]))
                 return;
             //Can move
             if (GameManager.instance.clickedSentence != null)

@@ -301,7 +301,7 @@ public class GameManager : MonoBehaviour
             }
         }
         mouseIcon.RemoveMouseIcon();
-        // Clears the held sentence. hasItem is not cleared here.
+        mouseIcon.hasItem = false;
         instance.clickedSentence = null;
         
     }

@@ -26,7 +26,8 @@ public class MouseIcon : MonoBehaviour
 
         if(Input.GetMouseButtonDown(1) && hasItem)
         {
-            // A right click drops the held sentence, but hasItem is not cleared.
+            // A right click drops the held sentence.
+            hasItem = false;
             RemoveMouseIcon();
             GameManager.instance.articleManager.currentArticleBeingDisplayed.DeselectSentence();
         }

@@ -39,6 +39,12 @@ public abstract class GameTest
         return each.Cast<Transform>().Select(child => Find(child, name)).FirstOrDefault(found => found != null);
     }
 
+    /// <summary>The components of that type on the children of parent, in order.</summary>
+    protected static T[] Children<T>(GameObject parent)
+    {
+        return parent.transform.Cast<Transform>().Select(child => child.GetComponent<T>()).Where(found => found != null).ToArray();
+    }
+
     protected static string Text(string name)
     {
         return Find(name).GetComponent<TMP_Text>().GetParsedText();
