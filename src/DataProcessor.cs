@@ -35,9 +35,9 @@ public class DataProcessor : MonoBehaviour
         var data = Directory.GetFiles(Application.dataPath + "/../logimport/");
         foreach (string file in  data)
         {
-            // With TypeNameHandling.None, type names in the logs are ignored and only
-            // TrackingData's declared shape is built.
-            JsonSerializerSettings settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.None };
+            // TrackingSystem writes the logs with TypeNameHandling.All, so each event is read back
+            // as the concrete class that its type name gives.
+            JsonSerializerSettings settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All };
             TrackingData trackingData = JsonConvert.DeserializeObject<TrackingData>(File.ReadAllText(file), settings);
             PlayerData playerData = new PlayerData();
             playerData.Import(trackingData);
