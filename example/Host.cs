@@ -213,6 +213,8 @@ public class Host
                 return "\"" + text + "\"";
             case System.Collections.IEnumerable list:
                 return "[" + string.Join(", ", list.Cast<object>().Select(Describe)) + "]";
+            case object settings when settings.GetType().IsClass && settings.GetType().Namespace == "Shapes2D":
+                return "{" + string.Join(", ", settings.GetType().GetFields().Select(field => field.Name + " = " + Describe(field.GetValue(settings)))) + "}";
             default:
                 return value.ToString();
         }

@@ -6,18 +6,9 @@ using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class GameTest
+public abstract class SceneTest
 {
     protected Host host = new Host();
-    protected GameManager game;
-
-    protected GameTest()
-    {
-        GameManager.dictionary.Clear();
-        SearchEngine.articleLinksToBeDisplayed.Clear();
-        game = Scenes.BuildGame();
-        PlayerLoop.RunFrame();
-    }
 
     protected void Do(params string[] commands)
     {
@@ -48,6 +39,19 @@ public abstract class GameTest
     protected static string Text(string name)
     {
         return Find(name).GetComponent<TMP_Text>().GetParsedText();
+    }
+}
+
+public abstract class GameTest : SceneTest
+{
+    protected GameManager game;
+
+    protected GameTest()
+    {
+        GameManager.dictionary.Clear();
+        SearchEngine.articleLinksToBeDisplayed.Clear();
+        game = Scenes.BuildGame();
+        PlayerLoop.RunFrame();
     }
 
     protected Level Level => game.levels[game.levelIndex];
