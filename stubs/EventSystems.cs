@@ -11,7 +11,6 @@ namespace UnityEngine.EventSystems
         {
             Left,
             Right,
-            Middle,
         }
 
         public InputButton button;

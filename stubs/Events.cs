@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -21,15 +23,19 @@ namespace UnityEngine.Events
             listeners.Add(listener);
         }
 
-        protected void RemoveDelegate(Delegate listener)
-        {
-            listeners.Remove(listener);
-        }
-
         protected void InvokeAll(params object[] arguments)
         {
             foreach (Delegate listener in listeners.ToList())
-                listener.DynamicInvoke(arguments);
+            {
+                try
+                {
+                    listener.DynamicInvoke(arguments);
+                }
+                catch (TargetInvocationException exception)
+                {
+                    ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
+                }
+            }
         }
 
         /// <summary>A copy whose listeners on objects of a cloned tree call the clones instead.</summary>
@@ -50,7 +56,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
         public void Invoke() => InvokeAll();
     }
 

@@ -35,16 +35,6 @@ namespace UnityEngine
             return !(x == y);
         }
 
-        public static implicit operator bool(Object x)
-        {
-            return x != null;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Clone(original, null, null);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Clone(original, parent, null);
@@ -136,7 +126,7 @@ namespace UnityEngine
         {
             for (; type != typeof(Component) && type != typeof(ScriptableObject); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized && !field.IsInitOnly)
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsDefined(typeof(NonSerializedAttribute)) && !field.IsInitOnly)
                         yield return field;
         }
 
@@ -400,7 +390,7 @@ namespace UnityEngine
 
         public Rect rect
         {
-            get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); }
+            get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; }
         }
     }
 }

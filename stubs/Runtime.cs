@@ -24,7 +24,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
     }
 
@@ -170,8 +169,6 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace,
     }
 
     public class Canvas : Behaviour

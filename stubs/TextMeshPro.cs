@@ -23,7 +23,6 @@ namespace TMPro
 
     public struct TMP_CharacterInfo
     {
-        public char character;
         public bool isVisible;
         public int vertexIndex;
         public int materialReferenceIndex;
@@ -37,7 +36,6 @@ namespace TMPro
     public class TMP_TextInfo
     {
         public int characterCount;
-        public int linkCount;
         public TMP_CharacterInfo[] characterInfo;
         public TMP_LinkInfo[] linkInfo;
         public TMP_MeshInfo[] meshInfo;
@@ -45,8 +43,6 @@ namespace TMPro
 
     public enum TMP_VertexDataUpdateFlags
     {
-        None = 0,
-        Colors32 = 16,
         All = 255,
     }
 
@@ -150,7 +146,6 @@ namespace TMPro
             info = new TMP_TextInfo
             {
                 characterCount = parsedText.Length,
-                linkCount = links.Count,
                 linkInfo = links.ToArray(),
                 characterInfo = new TMP_CharacterInfo[parsedText.Length],
                 meshInfo = new[] { new TMP_MeshInfo { colors32 = new Color32[parsedText.Length * 4] } },
@@ -159,7 +154,6 @@ namespace TMPro
             {
                 info.characterInfo[i] = new TMP_CharacterInfo
                 {
-                    character = parsedText[i],
                     isVisible = !char.IsWhiteSpace(parsedText[i]),
                     vertexIndex = i * 4,
                 };
