@@ -196,6 +196,8 @@ public class Host
         foreach (Component component in found.GetComponents<Component>())
         {
             Console.WriteLine(component.GetType().Name);
+            if (component is TMP_Text text)
+                Console.WriteLine("  text = " + Describe(text.text));
             foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 Console.WriteLine("  " + field.Name + " = " + Describe(field.GetValue(component)));
         }

@@ -157,36 +157,24 @@ public class PlayerDeletedSentenceFromTruthBase : TrackingEvent
 [Serializable]
 public class GameClosed : TrackingEvent
 {
-    /// <summary>
-    /// This field hides the inherited timeStamp, so the JSON holds two timeStamp values and the
-    /// listener only sets this one.
-    /// </summary>
-    public DateTime timeStamp = DateTime.UtcNow;
 }
 
 [Serializable]
 public class GameOpened : TrackingEvent
 
 {
- public DateTime timeStamp = DateTime.UtcNow;
 }
 
 [Serializable]
 public class ChatOpened : TrackingEvent
 {
-    /// <summary>
-    /// timeStamp here hides the base field and has no initializer, so it stays default unless the
-    /// listener assigns it.
-    /// </summary>
     public int conversationIndex;
-    public DateTime timeStamp;
 }
 
 [Serializable]
 public class ChatClosed : TrackingEvent
 {
     public int conversationIndex;
-    public DateTime timeStamp;
 }
 
 [Serializable]
@@ -201,7 +189,6 @@ public class EndPanelOpened : TrackingEvent
     public List<string> assignedToFallacies;
     public List<string> unassigned;
     public int score;
-    public DateTime timeStamp = DateTime.UtcNow;
 }
 
 /// <summary>

@@ -38,14 +38,13 @@ public class AnalysisTests : GameTest
     public void APlayedSessionGivesEachLevelsSummary()
     {
         OpenArticle();
-        Do("click EndLevelButton", "click CheckScoreButton", "click RestartButton", "click Colds are caused", "click Notebook",
+        Do("click Hair grows", "click Notebook", "click EndLevelButton", "click CheckScoreButton", "click RestartButton", "click Colds are caused", "click Notebook",
             "click Hair grows", "click Notebook", "wait 2", "click EndLevelButton", "click CheckScoreButton");
         var (player, output) = Analyse();
-        Assert.Equal(new[] { (0, 0, true), (0, 1, true) }, player.levelinfos.Select(info => (info.levelIndex, info.restartNumber, info.completed)));
+        Assert.Equal(new[] { (0, 0, true, 1), (0, 1, true, 2) }, player.levelinfos.Select(info => (info.levelIndex, info.restartNumber, info.completed, info.levelScore)));
         PlayerData.LevelInfo restarted = player.levelinfos[1];
-        Assert.Equal(2, restarted.levelScore);
         Assert.Equal((float)(restarted.timeLevelEnded - restarted.timeLevelStarted).TotalSeconds, restarted.levelDuration);
-        Assert.Equal(new[] { Sentence("Colds are caused").GUID, Sentence("Hair grows").GUID }, player.correctAddedSentencesToTheTruthBase);
+        Assert.Equal(new[] { Sentence("Hair grows").GUID, Sentence("Colds are caused").GUID, Sentence("Hair grows").GUID }, player.correctAddedSentencesToTheTruthBase);
         Assert.Contains("Player " + SystemInfo.deviceName + " needed " + restarted.levelDuration + " seconds to complete level 0Level: Tutorial Restarted 1 amount of times", output);
     }
 
