@@ -215,8 +215,8 @@ public class Host
                 return "\"" + text + "\"";
             case System.Collections.IEnumerable list:
                 return "[" + string.Join(", ", list.Cast<object>().Select(Describe)) + "]";
-            case object settings when settings.GetType().IsClass && settings.GetType().Namespace == "Shapes2D":
-                return "{" + string.Join(", ", settings.GetType().GetFields().Select(field => field.Name + " = " + Describe(field.GetValue(settings)))) + "}";
+            case object plain when plain.GetType().IsClass && plain.GetType().IsDefined(typeof(SerializableAttribute), false):
+                return "{" + string.Join(", ", plain.GetType().GetFields().Select(field => field.Name + " = " + Describe(field.GetValue(plain)))) + "}";
             default:
                 return value.ToString();
         }

@@ -54,6 +54,12 @@ public static class Scenes
         return button;
     }
 
+    /// <summary>Sets a private [SerializeField] field, as the scene file would.</summary>
+    static void SetSerialized(Component component, string field, object value)
+    {
+        component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
+    }
+
     static GameObject Hidden(GameObject gameObject)
     {
         gameObject.SetActive(false);
@@ -370,7 +376,8 @@ public static class Scenes
         ErrorPanelDisplayer errorPanel = UI<ErrorPanelDisplayer>("ErrorPanel", canvas);
         errorPanel.errorMessage = Text("ErrorText", errorPanel.gameObject, "");
         errorPanel.sound = errorPanel.gameObject.AddComponent<AudioSource>();
-        gameManager.errorPanelDisplayer = (ErrorPanelDisplayer)Hidden(errorPanel.gameObject).GetComponent<ErrorPanelDisplayer>();
+        Hidden(errorPanel.gameObject);
+        gameManager.errorPanelDisplayer = errorPanel;
         GameObject warningPanel = Hidden(UI<AudioSource>("WarningPanel", canvas).gameObject);
         Text("WarningText", warningPanel, "You have already searched for this subject.");
         gameManager.warningPanel = warningPanel;
@@ -505,8 +512,7 @@ public static class Scenes
         canvas.scaleFactor = 2;
         GameObject panel = UI("Panel", canvas.gameObject);
         panel.AddComponent<Image>();
-        typeof(DragAndDrop).GetField("canvas", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(panel.AddComponent<DragAndDrop>(), canvas);
+        SetSerialized(panel.AddComponent<DragAndDrop>(), "canvas", canvas);
 
         DropdownSample sample = UI<DropdownSample>("DropdownSample", canvas.gameObject);
         TMP_Dropdown withoutPlaceholder = UI<TMP_Dropdown>("Dropdown", sample.gameObject);
@@ -516,8 +522,9 @@ public static class Scenes
         withPlaceholder.value = -1;
         TextMeshProUGUI output = Text("SampleText", sample.gameObject, "");
         Button("SampleButton", sample.gameObject, "Show selection", sample.OnButtonClick);
-        foreach (var (field, value) in new (string, object)[] { ("text", output), ("dropdownWithoutPlaceholder", withoutPlaceholder), ("dropdownWithPlaceholder", withPlaceholder) })
-            typeof(DropdownSample).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(sample, value);
+        SetSerialized(sample, "text", output);
+        SetSerialized(sample, "dropdownWithoutPlaceholder", withoutPlaceholder);
+        SetSerialized(sample, "dropdownWithPlaceholder", withPlaceholder);
 
         FitTextInImageBounds fit = UI<FitTextInImageBounds>("FitText", canvas.gameObject);
         fit.backgroundImage = UI<Image>("Background", fit.gameObject);

@@ -23,6 +23,12 @@ namespace DG.Tweening
     public class Tweener
     {
         static List<Tweener> running = new List<Tweener>();
+
+        static Tweener()
+        {
+            PlayerLoop.tweenUpdate = UpdateAll;
+        }
+
         internal Image target;
         internal float from;
         internal float to;
@@ -38,8 +44,6 @@ namespace DG.Tweening
             this.target = target;
             this.to = to;
             this.duration = duration;
-            if (running.Count == 0)
-                PlayerLoop.tweenUpdate = UpdateAll;
             running.Add(this);
             if (duration <= 0)
                 Update(0);

@@ -1,9 +1,11 @@
 // Stand-in for the Shapes2D asset: Shape holds its settings (nothing is drawn) and InputUtils reads
 // the stand-in Input and Camera.main.
+using System;
 using UnityEngine;
 
 namespace Shapes2D
 {
+    [Serializable]
     public class ShapeSettings
     {
         public float startAngle;

@@ -9,7 +9,7 @@ public class AnalysisTests : GameTest
     /// <summary>Quits the game with Escape, moves its log into logimport/ and runs the analysis scene on it.</summary>
     static (PlayerData player, string output) Analyse()
     {
-        string folder = Path.GetFullPath(Path.Combine(Application.dataPath, ".."));
+        string folder = LogFolder;
         string import = Path.Combine(folder, "logimport");
         if (Directory.Exists(import))
             Directory.Delete(import, true);

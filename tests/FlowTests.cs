@@ -152,7 +152,7 @@ public class FlowTests : GameTest
     [Fact]
     public void EscapeQuitsAndWritesTheSessionLog()
     {
-        string folder = Path.GetFullPath(Path.Combine(Application.dataPath, ".."));
+        string folder = LogFolder;
         foreach (string old in Directory.GetFiles(folder, "trackingData_*.json"))
             File.Delete(old);
         Do("click Colds are caused", "click Notebook", "key Escape");

@@ -36,6 +36,9 @@ public abstract class SceneTest
         return parent.transform.Cast<Transform>().Select(child => child.GetComponent<T>()).Where(found => found != null).ToArray();
     }
 
+    /// <summary>Where the game writes its logs and the analysis looks for logimport/: beside the data folder.</summary>
+    protected static string LogFolder => System.IO.Path.GetFullPath(System.IO.Path.Combine(Application.dataPath, ".."));
+
     protected static string Text(string name)
     {
         return Find(name).GetComponent<TMP_Text>().GetParsedText();
@@ -64,6 +67,6 @@ public abstract class GameTest : SceneTest
     /// <summary>Plays the chat up to the link and opens the level's first article in the browser.</summary>
     protected void OpenArticle()
     {
-        Do("wait 5", "click AnswerBox", "wait 8", "click " + Level.articles[0].articleLink.Substring(0, 20), "click TutorialPanelButton");
+        Do("wait 5", "click AnswerBox", "wait 8", "click " + Level.articles[0].articleLink, "click TutorialPanelButton");
     }
 }
