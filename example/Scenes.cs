@@ -54,6 +54,13 @@ public static class Scenes
         return button;
     }
 
+    /// <summary>Gives a panel that the scripts show the button that hides it, named after the panel.</summary>
+    static GameObject Closable(GameObject panel, string label = "Close")
+    {
+        Button(panel.name + "Button", panel, label, () => panel.SetActive(false));
+        return panel;
+    }
+
     /// <summary>Sets a private [SerializeField] field, as the scene file would.</summary>
     static void SetSerialized(Component component, string field, object value)
     {
@@ -213,13 +220,14 @@ public static class Scenes
         TutorialManager tutorialManager = UI<TutorialManager>("Tutorial", root);
         var bubbles = new GameObject[13];
         for (int i = 0; i < bubbles.Length; i++)
-            bubbles[i] = Hidden(Text("SpeechBubble" + i, tutorialManager.gameObject, "Tutorial step " + i).gameObject);
+            bubbles[i] = Hidden(Closable(Text("SpeechBubble" + i, tutorialManager.gameObject, "Tutorial step " + i).gameObject));
         tutorialManager.speechBubbles = bubbles;
         gameManager.tutorialManager = tutorialManager;
 
         GameObject keyCanvas = Hidden(UI<Canvas>("KeyCanvas", root).gameObject);
         gameManager.KeyCanvas = keyCanvas;
         gameManager.keyCanvasDisplayText = Text("Key", keyCanvas, "");
+        Closable(keyCanvas);
 
         GameObject taskbar = UI<Canvas>("Taskbar", root).gameObject;
         gameManager.KeyDisplayer = Text("KeyDisplayer", taskbar, "Your key:");
@@ -235,7 +243,7 @@ public static class Scenes
         Button("QuitButton", taskbar, "Quit", gameManager.CloseGame);
         Timer timer = UI<Timer>("Timer", taskbar);
         timer.TimerText = timer.gameObject.AddComponent<TextMeshProUGUI>();
-        timer.InfoScreen = Hidden(Text("InfoScreen", taskbar, "The timer runs while you check the facts. A wrong fallacy costs 10 seconds.").gameObject);
+        timer.InfoScreen = Hidden(Closable(Text("InfoScreen", taskbar, "The timer runs while you check the facts. A wrong fallacy costs 10 seconds.").gameObject));
         gameManager.timer = timer;
         gameManager.LevelStart.AddListener((levelIndex, restartNumber) => gameManager.OnStartLevel());
         gameManager.LevelStart.AddListener((levelIndex, restartNumber) => gameManager.SetButtonText());
@@ -336,8 +344,8 @@ public static class Scenes
         searchEngine.linkParent = UI("Links", searchEngine.gameObject);
         gameManager.searchEngine = searchEngine;
 
-        gameManager.FallacyPage = Hidden(Text("FallacyPage", canvas, "A fallacy is an argument that seems sound but is not.").gameObject);
-        gameManager.FallacyDefinitionPage = Hidden(Text("FallacyDefinitionPage", canvas, "Each fallacy, with its definition and an example.").gameObject);
+        gameManager.FallacyPage = Hidden(Closable(Text("FallacyPage", canvas, "A fallacy is an argument that seems sound but is not.").gameObject));
+        gameManager.FallacyDefinitionPage = Hidden(Closable(Text("FallacyDefinitionPage", canvas, "Each fallacy, with its definition and an example.").gameObject));
 
         FallacyDescriptionDisplayer description = UI<FallacyDescriptionDisplayer>("FallacyDescription", canvas);
         description.title = Text("FallacyTitle", description.gameObject, "");
@@ -376,16 +384,17 @@ public static class Scenes
         ErrorPanelDisplayer errorPanel = UI<ErrorPanelDisplayer>("ErrorPanel", canvas);
         errorPanel.errorMessage = Text("ErrorText", errorPanel.gameObject, "");
         errorPanel.sound = errorPanel.gameObject.AddComponent<AudioSource>();
-        Hidden(errorPanel.gameObject);
+        Hidden(Closable(errorPanel.gameObject));
         gameManager.errorPanelDisplayer = errorPanel;
         GameObject warningPanel = Hidden(UI<AudioSource>("WarningPanel", canvas).gameObject);
         Text("WarningText", warningPanel, "You have already searched for this subject.");
+        Closable(warningPanel);
         gameManager.warningPanel = warningPanel;
 
         TransitionManager transitionManager = UI<TransitionManager>("TransitionManager", canvas);
         GameObject tutorialPanel = Hidden(UI("TutorialPanel", transitionManager.gameObject));
         Text("TutorialPanelText", tutorialPanel, "Pick the sentences of the article: name each fallacy and put each true fact in the notebook.");
-        Button("TutorialPanelButton", tutorialPanel, "Got it", () => tutorialPanel.SetActive(false));
+        Closable(tutorialPanel, "Got it");
         transitionManager.transitionPanels = new[] { tutorialPanel };
         gameManager.transitionManager = transitionManager;
 

@@ -62,7 +62,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
                 GameManager.instance.sentencesAssignedToFallacies.Add(GameManager.instance.clickedSentence);
                 GameManager.instance.sentencesAssignedToFallaciesGuids.Add(GameManager.instance.clickedSentence.GUID);
 
-                GameManager.instance.articleManager.currentArticleBeingDisplayed.displayText.text.Replace(clickedSentence.text, "<color=#7B2E43>" + clickedSentence.text + "</color>");
+                GameManager.instance.articleManager.currentArticleBeingDisplayed.displayText.text = GameManager.instance.articleManager.currentArticleBeingDisplayed.displayText.text.Replace(clickedSentence.text, "<color=#7B2E43>" + clickedSentence.text + "</color>");
                 GameManager.instance.searchEngine.gameObject.SetActive(true);
                 GameManager.instance.searchEngine.url.text = GameManager.instance.searchEngine.url.text = "https://www.cawcawgo.com";
                 // Each subject is added to the truth base at most once; the description list below

@@ -49,6 +49,7 @@ public class BrowserTests : GameTest
 
         Do("click Either you dry", "click Black or White");
         Assert.Equal(new[] { sentence }, game.sentencesAssignedToFallacies);
+        Assert.Contains("<color=#7B2E43>" + sentence.text, ArticleText);
         Assert.False(game.mouseIcon.hasItem);
         Assert.True(game.searchEngine.gameObject.activeSelf);
         Assert.Equal("Colds", game.searchEngine.subjectsBeingDisplayed.Single().displayedText.text);
@@ -97,6 +98,7 @@ public class BrowserTests : GameTest
         Assert.True(game.errorPanelDisplayer.sound.isPlaying);
         Assert.Equal(new[] { fact }, game.truthBase.sentenceAddedToTruthBase);
         Assert.Single(Children<TruthBaseDisplayText>(game.truthBase.displayTextPrefabParent));
+        Do("click ErrorPanelButton");
     }
 
     [Fact]
@@ -147,6 +149,7 @@ public class BrowserTests : GameTest
         Assert.True(game.warningPanel.activeSelf);
         Assert.True(game.warningPanel.GetComponent<AudioSource>().isPlaying);
         Assert.Single(game.searchEngine.subjectsBeingDisplayed);
+        Do("click WarningPanelButton");
     }
 
     [Fact]
