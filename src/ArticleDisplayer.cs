@@ -132,7 +132,8 @@ public class ArticleDisplayer : MonoBehaviour, IPointerClickHandler
         {
             // Restores the colours saved when the hover started, indexed by the character position
             // within the link.
-            SetLinkToColor(pCurrentLink, (linkIdx, vertIdx) => pOriginalVertexColors[linkIdx][vertIdx]);
+            if (doesColorChangeOnHover)
+                SetLinkToColor(pCurrentLink, (linkIdx, vertIdx) => pOriginalVertexColors[linkIdx][vertIdx]);
             pOriginalVertexColors?.Clear();
             pCurrentLink = -1;
 

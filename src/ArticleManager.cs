@@ -24,6 +24,8 @@ public class ArticleManager : MonoBehaviour
         sound.Play();
         // Switching articles drops any pending sentence selection.
         GameManager.instance.clickedSentence = null;
+        GameManager.instance.mouseIcon.RemoveMouseIcon();
+        GameManager.instance.mouseIcon.hasItem = false;
         // Matching goes by title text, so two articles with the same title share one displayer.
         if (displayedArticles.Exists(x => x.title.text == article.title))
         {
@@ -48,6 +50,8 @@ public class ArticleManager : MonoBehaviour
             articleTab.DisplayArticleContent(article);
             //Tabs
             CreateTab(article);
+            if (currentArticleBeingDisplayed != null)
+                currentArticleBeingDisplayed.gameObject.SetActive(false);
             currentArticleBeingDisplayed = articleTab;
             if (GameManager.instance.searchEngine.gameObject.activeSelf)
                 GameManager.instance.searchEngine.gameObject.SetActive(false); //Close the search engine first

@@ -60,6 +60,7 @@ public class ChatManager : MonoBehaviour, IPointerClickHandler
 
         // Cleared so that a click from an earlier reply cannot satisfy the wait below.
         answerDisplayer.sendMessage = false;
+        isSkipping = false;
         MessageDisplayer messageCreationScript = Instantiate(messageDisplayerPrefab, conversationContainer.transform);
         messageCreationScript.gameObject.SetActive(true);
 

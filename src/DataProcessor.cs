@@ -32,7 +32,7 @@ public class DataProcessor : MonoBehaviour
         Debug.Log(Application.dataPath + "/../logimport/");
 
         // Load player data from disk
-        var data = Directory.GetFiles(Application.dataPath + "/../logimport/");
+        var data = Directory.GetFiles(Application.dataPath + "/../logimport/", "*.json");
         foreach (string file in  data)
         {
             // TrackingSystem writes the logs with TypeNameHandling.All, so each event is read back

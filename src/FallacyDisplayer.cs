@@ -106,6 +106,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
     public void OnPointerEnter(PointerEventData eventData)
     {
         isHovering = true;
+        delayExit = true;
         outline.enabled = true;
         
         // hoverTime adds up over every hover on this displayer and is never reset, so listeners
@@ -118,8 +119,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
     IEnumerator DelayedExit()
     {
         yield return new WaitForSeconds(0.1f);
-        // delayExit is never set in this class, so the outline always turns off 0.1 seconds after
-        // the pointer leaves.
+        // A pointer that came back within the 0.1 seconds set delayExit again, so the outline stays.
         if (delayExit == false)
         {
             isHovering = false;
@@ -129,6 +129,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
 
     public void OnPointerExit(PointerEventData eventData)
     {
+        delayExit = false;
         StartCoroutine(DelayedExit());
         
     }

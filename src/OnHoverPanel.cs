@@ -12,8 +12,8 @@ public class OnHoverPanel : MonoBehaviour
     void Start()
     {
         var tempColor = panel.color;
-        // The alpha channel of Color runs from 0 to 1, so 38 is clamped to full opacity.
-        tempColor.a = 38;
+        // The alpha channel of Color runs from 0 to 1, so 38 of 255 is a faint tint.
+        tempColor.a = 38 / 255f;
         panel.color = tempColor;
         deleteButton.gameObject.SetActive(false);
     }
@@ -41,7 +41,7 @@ public class OnHoverPanel : MonoBehaviour
         else
         {
             tempColor = panel.color;
-            tempColor.a = 38;
+            tempColor.a = 38 / 255f;
             panel.color = tempColor;
             deleteButton.gameObject.SetActive(true);
         }

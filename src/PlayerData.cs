@@ -104,11 +104,12 @@ public class PlayerData : MonoBehaviour
             }
 
             // A level still open when the game closes is kept but marked not completed, with the
-            // close time as its end.
-            if (data.events[i].eventType == TrackingEvent.EventType.GameClosed && tempLevelInfo != null)
+            // close time as its end; a level already ended and listed stays as it is.
+            if (data.events[i].eventType == TrackingEvent.EventType.GameClosed && tempLevelInfo != null && !levelinfos.Contains(tempLevelInfo))
             {
                 tempLevelInfo.completed = false;
                 tempLevelInfo.timeLevelEnded = data.events[i].timeStamp;
+                tempLevelInfo.levelDuration = (float)(tempLevelInfo.timeLevelEnded - tempLevelInfo.timeLevelStarted).TotalSeconds;
                 levelinfos.Add(tempLevelInfo);
             }
         }

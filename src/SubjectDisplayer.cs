@@ -38,6 +38,13 @@ public class SubjectDisplayer : MonoBehaviour, IPointerClickHandler
         displayedText.color = Color.white;
         GameManager.instance.searchEngine.caretController.StopBlinking();
         GameManager.instance.searchEngine.searchFieldText.text = "";
+        // Another entry still typing stops, so only this entry's letters go into the field.
+        if (GameManager.instance.clickedSubject != null && GameManager.instance.clickedSubject.isTyping)
+        {
+            GameManager.instance.clickedSubject.StopAllCoroutines();
+            GameManager.instance.clickedSubject.isTyping = false;
+            GameManager.instance.clickedSubject.sound.Stop();
+        }
         GameManager.instance.clickedSubject = this;
         StartCoroutine(TypeText(displayedText.text));//The subjects float across the search engine
     }

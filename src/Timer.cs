@@ -48,7 +48,7 @@ public class Timer : MonoBehaviour
                         blinkingCoroutine = StartCoroutine(BlinkingText());
                     }
                 }
-                if (blinkingCoroutine != null)
+                else if (blinkingCoroutine != null)
                 {
                     StopCoroutine(blinkingCoroutine);
                     blinkingCoroutine = null;

@@ -68,6 +68,7 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
         amountOfCorrectProofs = 0;
         amountOfIncorrectProofs = 0;
         score = 0;
+        missingFactsOrFallacies = 0;
         amountOfCorrectSentences = 0;
         title.text = "";
 
@@ -103,9 +104,9 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
                 amountOfIncorrectProofs += 1;
             }
         }
-        // Example: 2 true relevant facts (4), 1 fallacy and 1 false sentence give |4 + 1 - 1| = 4.
-        score = Math.Abs(amountOfCorrectProofs + amountOfSentencesCorrectlyAssignedToFallacies -
-                        amountOfIncorrectProofs);
+        // Example: 2 true relevant facts (4), 1 fallacy and 1 false sentence give 4 + 1 - 1 = 4.
+        score = amountOfCorrectProofs + amountOfSentencesCorrectlyAssignedToFallacies -
+                        amountOfIncorrectProofs;
 
         GameManager.instance.screenDisplayer.pointsLost.text += "\n" + amountOfIncorrectProofs;
         GameManager.instance.screenDisplayer.score.text += "\n" + score;
@@ -125,7 +126,7 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
     public void FillOutTable()
     {
         // With an empty notebook this returns early, so EndPanelOpened is not raised and
-        // missingFactsOrFallacies keeps its old value.
+        // missingFactsOrFallacies keeps the value that ResetTruthBase left.
         if (sentenceAddedToTruthBase.Count == 0) {
             GameManager.instance.screenDisplayer.displayText.gameObject.SetActive(true);
             GameManager.instance.screenDisplayer.displayText.text = "You have not added any sentences to the truth base! :o";
@@ -318,6 +319,6 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
             correctAnswers.Add(new Tuple<Article, Sentence>(articleOfSentence, pickedSentencesWhichAreTrue[i]));
 
         }
-        score = Math.Abs(amountOfCorrectProofs - amountOfIncorrectProofs);
+        score = amountOfCorrectProofs - amountOfIncorrectProofs;
     }
 }

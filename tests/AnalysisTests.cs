@@ -55,6 +55,17 @@ public class AnalysisTests : GameTest
         PlayerData.LevelInfo level = player.levelinfos.Single();
         Assert.Equal(0, level.levelIndex);
         Assert.False(level.completed);
+        Assert.True(level.levelDuration > 0);
+        Assert.Equal((float)(level.timeLevelEnded - level.timeLevelStarted).TotalSeconds, level.levelDuration);
         Assert.Contains("did not complete level 0", output);
+    }
+
+    [Fact]
+    public void ALevelEndedWithAnEmptyNotebookIsListedOnceAsCompleted()
+    {
+        OpenArticle();
+        Do("click EndLevelButton");
+        var (player, _) = Analyse();
+        Assert.True(player.levelinfos.Single().completed);
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class BrowserTests : GameTest
@@ -33,6 +34,12 @@ public class BrowserTests : GameTest
         Assert.False(game.mouseIcon.hasItem);
         Assert.Null(game.clickedSentence);
 
+        ArticleDisplayer article = game.articleManager.currentArticleBeingDisplayed;
+        article.doesColorChangeOnHover = false;
+        Do("hover Hair grows", "hover 5 5");
+        Assert.False(article.isLinkHighlighted);
+        article.doesColorChangeOnHover = true;
+
         Do("hover Colds are caused");
         TMP_Text text = game.articleManager.currentArticleBeingDisplayed.displayText;
         int character = text.GetParsedText().IndexOf("Colds are caused");
@@ -46,6 +53,8 @@ public class BrowserTests : GameTest
         Do("hover Black or White");
         Assert.Equal("BlackOrWhite", Text("FallacyTitle"));
         Assert.Equal(game.fallacies[0].description, Text("FallacyText"));
+        Do("hover Notebook", "wait 0.04", "hover Black or White", "wait 0.2");
+        Assert.True(game.fallacies[0].outline.enabled);
 
         Do("click Either you dry", "click Black or White");
         Assert.Equal(new[] { sentence }, game.sentencesAssignedToFallacies);
@@ -109,6 +118,7 @@ public class BrowserTests : GameTest
         Assert.False(Find("DeleteButton").activeSelf);
         Do("hover EntryText");
         Assert.True(Find("DeleteButton").activeSelf);
+        Assert.Equal(38 / 255f, Find("HoverPanel").GetComponent<Image>().color.a, 3);
         Do("click DeleteButton");
         Assert.Empty(game.truthBase.sentenceAddedToTruthBase);
         Assert.Null(Find("NotebookEntry(Clone)"));
@@ -137,7 +147,9 @@ public class BrowserTests : GameTest
         Do("click How Colds Spread");
         Assert.Equal("How Colds Spread", game.articleManager.currentArticleBeingDisplayed.title.text);
         Assert.False(game.searchEngine.gameObject.activeSelf);
-        Do("click Millions of people", "click Bandwagon", "click Wet hair", "wait 1", "click SearchButton");
+        Do("click Millions of people", "click Bandwagon", "click Wet hair", "wait 0.1", "click Subject(Clone)", "wait 1");
+        Assert.Equal("Colds", Text("SearchField"));
+        Do("click Wet hair", "wait 1", "click SearchButton");
         Assert.StartsWith("About 3 results", Text("Results"));
         Assert.Equal(3, Children<LinkDisplayer>(game.searchEngine.linkParent).Length);
     }
@@ -163,7 +175,8 @@ public class BrowserTests : GameTest
         Assert.Equal(2, game.articleManager.displayedArticles.Count);
         Assert.Equal(3, game.articleManager.tabParent.transform.childCount);
 
-        Do("click Wet Hair Makes You Ill");
+        Do("click A cold spreads", "click Wet Hair Makes You Ill");
+        Assert.False(game.mouseIcon.hasItem);
         Assert.Equal("Wet Hair Makes You Ill", game.articleManager.currentArticleBeingDisplayed.title.text);
         Assert.Single(game.articleManager.displayedArticles, article => article.gameObject.activeSelf);
         Do("click FallacyPageTab");

@@ -100,14 +100,28 @@ public class FlowTests : GameTest
         Assert.Equal(1, game.truthBase.amountOfIncorrectProofs);
         Assert.Equal(0, game.truthBase.score);
         Assert.Equal(2, game.truthBase.correctAnswers.Count);
+
+        // Totals add up: one more true but irrelevant pick brings the score below zero.
+        game.truthBase.playerTruthCollection.Add(Sentence("Brushing wet hair"));
+        game.truthBase.CompareTruth();
+        Assert.Equal(-1, game.truthBase.score);
+    }
+
+    [Fact]
+    public void AFalseNotebookPickLowersTheScoreBelowZero()
+    {
+        Do("click Cold air alone", "click Notebook", "click EndLevelButton");
+        Assert.Equal("Score: \n-1", Text("Score"));
+        Assert.Equal(-1, game.truthBase.score);
     }
 
     [Fact]
     public void RestartResetsTheLevel()
     {
         Do("click Either you dry", "click Black or White", "click Colds", "wait 1", "click SearchButton", "click https://www.sciencedaily.org/colds",
-            "click Cold air alone", "click Notebook", "click EndLevelButton", "click CheckScoreButton", "click RestartButton");
+            "click Cold air alone", "click Notebook", "click A cold spreads", "click EndLevelButton", "click CheckScoreButton", "click RestartButton");
         Assert.Equal(1, Level.restartIndex);
+        Assert.False(game.mouseIcon.hasItem);
         Assert.Empty(game.truthBase.sentenceAddedToTruthBase);
         Assert.Equal(new[] { "SubjectInformation" }, Children<Transform>(game.truthBase.displayTextPrefabParent).Select(child => child.name));
         Assert.Empty(Children<Transform>(game.searchEngine.subjectParent));
