@@ -301,7 +301,6 @@ public class GameManager : MonoBehaviour
             }
         }
         mouseIcon.RemoveMouseIcon();
-        mouseIcon.hasItem = false;
         instance.clickedSentence = null;
         
     }
