@@ -53,7 +53,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
                     tutorialMode = false;
                 }
                 Debug.Log("Correct!");
-                GameManager.instance.SentenceAssignedToFallacy.Invoke(currentArticle, clickedSentence, (FallacyType)clickedSentence.FallacyType, true);
+                GameManager.instance.SentenceAssignedToFallacy.Invoke(currentArticle, clickedSentence, clickedSentence.FallacyType, true);
                 feedbackAudio.Play();
                 GameManager.instance.mouseIcon.hasItem = false;
                 GameManager.instance.mouseIcon.RemoveMouseIcon();
@@ -64,7 +64,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
 
                 GameManager.instance.articleManager.currentArticleBeingDisplayed.displayText.text = GameManager.instance.articleManager.currentArticleBeingDisplayed.displayText.text.Replace(clickedSentence.text, "<color=#7B2E43>" + clickedSentence.text + "</color>");
                 GameManager.instance.searchEngine.gameObject.SetActive(true);
-                GameManager.instance.searchEngine.url.text = GameManager.instance.searchEngine.url.text = "https://www.cawcawgo.com";
+                GameManager.instance.searchEngine.url.text = "https://www.cawcawgo.com";
                 // Each subject is added to the truth base at most once; the description list below
                 // is rebuilt from scratch, so it always mirrors the whole subjects list.
                 if (!GameManager.instance.truthBase.subjects.Contains(GameManager.instance.clickedSentence.subject))
@@ -90,7 +90,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
             StartCoroutine(WaitASecond());
             GameManager.instance.tutorialManager.DisplaySpeechBubble(11);
             GameManager.instance.TutorialNextPanel.Invoke(11);
-            GameManager.instance.SentenceAssignedToFallacy.Invoke(currentArticle, clickedSentence, (FallacyType)clickedSentence.FallacyType, false);
+            GameManager.instance.SentenceAssignedToFallacy.Invoke(currentArticle, clickedSentence, clickedSentence.FallacyType, false);
         }
     }
 
