@@ -97,7 +97,7 @@ public class ArticleDisplayer : MonoBehaviour, IPointerClickHandler
             var level = GameManager.instance.levelIndex;
             // Finds the article in the current level that owns the sentence; it is null if no
             // article there contains it.
-            var articlePredicate = GameManager.instance.levels[level].articles.Find(article => article.sentences.Contains(GameManager.instance.clickedSentence));
+            var articleOfSentence = GameManager.instance.levels[level].articles.Find(article => article.sentences.Contains(GameManager.instance.clickedSentence));
 
             GameManager.instance.mouseIcon.ChangeIcon(GameManager.instance.mouseIcon.defaultImage);
             GameManager.instance.mouseIcon.hasItem = true;
@@ -108,7 +108,7 @@ public class ArticleDisplayer : MonoBehaviour, IPointerClickHandler
                 GameManager.instance.TutorialNextPanel.Invoke(2);
             }
             GameManager.instance.SentenceClicked.Invoke(
-            articlePredicate, GameManager.instance.clickedSentence);
+            articleOfSentence, GameManager.instance.clickedSentence);
         }
     }
 

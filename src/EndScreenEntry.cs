@@ -19,19 +19,19 @@ public class EndScreenEntry : MonoBehaviour
     {
         // Null if no article in the current level holds the sentence, which the title lookups
         // below need.
-        var articlePredicate = GameManager.instance.levels[GameManager.instance.levelIndex].articles
+        var articleOfSentence = GameManager.instance.levels[GameManager.instance.levelIndex].articles
                  .Find(article => article.sentences.Contains(sentence));
 
         //Check correctness and set the images
-        ColorUtility.TryParseHtmlString("#2270FD", out Color color1);
-        correctlyAssigned.color = color1;
+        ColorUtility.TryParseHtmlString("#2270FD", out Color correctColor);
+        correctlyAssigned.color = correctColor;
         if (GameManager.instance.sentencesAssignedToFallacies.Contains(sentence))
         {
             correctlyAssigned.sprite = spriteCorrect;
             pointIndicator.text = "+1";
-            pointIndicator.color = color1;
+            pointIndicator.color = correctColor;
             FactOrFallacy.text = "Fallacy: " + sentence.FallacyType;
-            this.sentence.text = sentence.text + " - Source : [" + articlePredicate.title + "]";
+            this.sentence.text = sentence.text + " - Source : [" + articleOfSentence.title + "]";
             // A sentence in both lists counts as a wrong fact, overriding the fallacy result.
             if (GameManager.instance.truthBase.sentenceAddedToTruthBase.Contains(sentence))
             {
@@ -40,7 +40,7 @@ public class EndScreenEntry : MonoBehaviour
                 FactOrFallacy.text = "Fact: " + sentence.FallacyType;
                 pointIndicator.text = "-1";
                 pointIndicator.color = Color.red;
-                this.sentence.text = sentence.text + " - Source : [" + articlePredicate.title + "]";
+                this.sentence.text = sentence.text + " - Source : [" + articleOfSentence.title + "]";
             }
         }
         else
@@ -50,7 +50,7 @@ public class EndScreenEntry : MonoBehaviour
                 if (sentence.isTrue)
                 {
                     correctlyAssigned.sprite = spriteCorrect;
-                    correctlyAssigned.color = color1;
+                    correctlyAssigned.color = correctColor;
                     if (sentence.isRelevantFact)
                     {
                         pointIndicator.text = "+2";
@@ -59,7 +59,7 @@ public class EndScreenEntry : MonoBehaviour
                     {
                         pointIndicator.text = "+1";
                     }
-                    pointIndicator.color = color1;
+                    pointIndicator.color = correctColor;
                 }
                 else
                 {
@@ -69,17 +69,15 @@ public class EndScreenEntry : MonoBehaviour
                     pointIndicator.color = Color.red;
                 }
                 FactOrFallacy.text = "Fact";
-                this.sentence.text = sentence.text + " - Source : [" + articlePredicate.title + "]";
+                this.sentence.text = sentence.text + " - Source : [" + articleOfSentence.title + "]";
             }
             else
             {
                 correctlyAssigned.sprite = spriteUnassigned;
                 correctlyAssigned.color = Color.gray;
-                // Despite the names, these flags choose which words appear, showing what the
-                // sentence was meant to be.
-                var dontDisplayFallacy = sentence.FallacyType != FallacyType.Nothing;
-                var dontDisplayFact = sentence.isTrue || sentence.isRelevantFact == true;
-                FactOrFallacy.text = "Unassigned (" + (dontDisplayFallacy ? "Fallacy" : "") + " " + (dontDisplayFact ? "Fact" : "") + ")";
+                var displayFallacy = sentence.FallacyType != FallacyType.Nothing;
+                var displayFact = sentence.isTrue || sentence.isRelevantFact == true;
+                FactOrFallacy.text = "Unassigned (" + (displayFallacy ? "Fallacy" : "") + " " + (displayFact ? "Fact" : "") + ")";
                 this.sentence.text = "Not Found";
                 pointIndicator.text = "";
             }

@@ -87,7 +87,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
             GameManager.instance.timer.TimeLeft -= 10;
             GameManager.instance.mouseIcon.ChangeIcon(GameManager.instance.mouseIcon.crossSprite);
             // After 0.5 seconds the default icon replaces the cross, and hasItem stays true.
-            StartCoroutine(WaitASecond());
+            StartCoroutine(WaitHalfASecond());
             GameManager.instance.tutorialManager.DisplaySpeechBubble(11);
             GameManager.instance.TutorialNextPanel.Invoke(11);
             GameManager.instance.SentenceAssignedToFallacy.Invoke(currentArticle, clickedSentence, clickedSentence.FallacyType, false);
@@ -97,7 +97,7 @@ public class FallacyDisplayer : MonoBehaviour, IPointerClickHandler, IPointerEnt
     bool isHovering;
     bool delayExit;
 
-    IEnumerator WaitASecond()
+    IEnumerator WaitHalfASecond()
     {
         yield return new WaitForSeconds(0.5f);
         GameManager.instance.mouseIcon.ChangeIcon(GameManager.instance.mouseIcon.defaultImage);
