@@ -42,21 +42,21 @@ public class ArticleManager : MonoBehaviour
         }
         else
         {
-            var articleTab = Instantiate(articleDisplayerPrefab, articleParent.transform);
-            articleTab.title.text = article.title;
-            articleTab.image.sprite = article.sprite;
+            var articleDisplayer = Instantiate(articleDisplayerPrefab, articleParent.transform);
+            articleDisplayer.title.text = article.title;
+            articleDisplayer.image.sprite = article.sprite;
             // Runs before this displayer is added to displayedArticles, since
             // DisplayArticleContent returns early for listed displayers.
-            articleTab.DisplayArticleContent(article);
+            articleDisplayer.DisplayArticleContent(article);
             //Tabs
             CreateTab(article);
             if (currentArticleBeingDisplayed != null)
                 currentArticleBeingDisplayed.gameObject.SetActive(false);
-            currentArticleBeingDisplayed = articleTab;
+            currentArticleBeingDisplayed = articleDisplayer;
             if (GameManager.instance.searchEngine.gameObject.activeSelf)
                 GameManager.instance.searchEngine.gameObject.SetActive(false); //Close the search engine first
-            articleTab.gameObject.SetActive(true);
-            displayedArticles.Add(articleTab);
+            articleDisplayer.gameObject.SetActive(true);
+            displayedArticles.Add(articleDisplayer);
         }
     }
 

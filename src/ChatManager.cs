@@ -117,8 +117,8 @@ public class ChatManager : MonoBehaviour, IPointerClickHandler
     {
         // The first conversation always gets a new container and is recorded, so later
         // conversations with the same participant reuse it.
-        GameObject restartedPath = Instantiate(conversationContainerPrefab, content.transform);
-        conversation[conversationIndex].conversationContainer = restartedPath;
+        GameObject conversationContainer = Instantiate(conversationContainerPrefab, content.transform);
+        conversation[conversationIndex].conversationContainer = conversationContainer;
         currentConversationContainer = conversation[conversationIndex].conversationContainer;
         currentConversationContainer.SetActive(true);
         existingConversations.Add(conversation[conversationIndex]);
@@ -159,8 +159,8 @@ public class ChatManager : MonoBehaviour, IPointerClickHandler
             }
         }
         //Otherwise create new container
-        GameObject restartedPath = Instantiate(conversationContainerPrefab, content.transform);
-        conversation[conversationIndex].conversationContainer = restartedPath;
+        GameObject conversationContainer = Instantiate(conversationContainerPrefab, content.transform);
+        conversation[conversationIndex].conversationContainer = conversationContainer;
         currentConversationContainer = conversation[conversationIndex].conversationContainer;
         currentConversationContainer.SetActive(true);
         existingConversations.Add(conversation[conversationIndex]);

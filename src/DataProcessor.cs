@@ -32,8 +32,8 @@ public class DataProcessor : MonoBehaviour
         Debug.Log(Application.dataPath + "/../logimport/");
 
         // Load player data from disk
-        var data = Directory.GetFiles(Application.dataPath + "/../logimport/", "*.json");
-        foreach (string file in  data)
+        var files = Directory.GetFiles(Application.dataPath + "/../logimport/", "*.json");
+        foreach (string file in  files)
         {
             // TrackingSystem writes the logs with TypeNameHandling.All, so each event is read back
             // as the concrete class that its type name gives.

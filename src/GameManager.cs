@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour
         }
 
 
-        if(tutorialBool ==true)
+        if(tutorialMode ==true)
         {
             tutorialManager.DisplaySpeechBubble(0);
             TutorialNextPanel.Invoke(0);
@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour
 
     }
 
-    bool tutorialBool = true;
+    bool tutorialMode = true;
 
     
 

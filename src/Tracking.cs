@@ -297,7 +297,7 @@ public class TrackingSystem : MonoBehaviour
         GameManager.instance.PlayerAddedSentenceToTruthBase.AddListener(delegate (Article article, Sentence sentence) {
             // isCorrect is true if the sentence is either true or a relevant fact, e.g. a true but
             // irrelevant sentence still counts as correct.
-            bool toCheck = sentence.isTrue || sentence.isRelevantFact;
+            bool isTrueOrRelevant = sentence.isTrue || sentence.isRelevantFact;
             data.events.Add(new PlayerAddedSentenceToTruthBase()
             {
                 eventType = TrackingEvent.EventType.SentenceAddedToTruthBase,
@@ -305,7 +305,7 @@ public class TrackingSystem : MonoBehaviour
                 articleGuid = article.GUID,
                 content = sentence.text,
                 gUID = sentence.GUID,
-                isCorrect = toCheck
+                isCorrect = isTrueOrRelevant
             });
         });
         GameManager.instance.PlayerDeletedSentenceFromTruthBase.AddListener(delegate (Article article, Sentence sentence) {

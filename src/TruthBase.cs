@@ -171,8 +171,8 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
             row.DisplayCellContent(sentence);
         }
 
-        List<string> pLostGuids = new List<string>();
-        pLostGuids = playerTableContentMissed.Select(sentence => sentence.GUID).ToList();
+        List<string> missedGuids = new List<string>();
+        missedGuids = playerTableContentMissed.Select(sentence => sentence.GUID).ToList();
 
         pickedSentencesWhichAreTrue = sentenceAddedToTruthBase.Where(sentence => sentence.isTrue).ToList();
         List<Sentence> falsePickedSentences = sentenceAddedToTruthBase.Except(pickedSentencesWhichAreTrue).ToList();
@@ -183,7 +183,7 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
         List<string> correctlyAssignedGuids = new List<string>();
         correctlyAssignedGuids = pickedSentencesWhichAreTrue.Select(sentence => sentence.GUID).ToList();
 
-        GameManager.instance.EndPanelOpened.Invoke(DateTime.UtcNow ,correctlyAssignedGuids, incorrectlyAssignedGuids, pLostGuids);
+        GameManager.instance.EndPanelOpened.Invoke(DateTime.UtcNow ,correctlyAssignedGuids, incorrectlyAssignedGuids, missedGuids);
 
         LayoutRebuilder.ForceRebuildLayoutImmediate(parent.GetComponent<RectTransform>());
 
