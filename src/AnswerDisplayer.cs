@@ -16,8 +16,7 @@ public class AnswerDisplayer : MonoBehaviour, IPointerClickHandler
     private bool answerIsReady = false;
     public void DisplayAnswer(Message message)
     {
-        displayText.text = "";
-        displayText.text += message.text;
+        displayText.text = message.text;
         highlight.Activate();
         LayoutRebuilder.ForceRebuildLayoutImmediate(imageRectTransform);
         answerIsReady = true;

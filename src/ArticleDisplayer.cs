@@ -44,10 +44,9 @@ public class ArticleDisplayer : MonoBehaviour, IPointerClickHandler
     private void Start()
     {
         pCanvas = GetComponentInParent<Canvas>();
-        var canvasRenderMode = pCanvas.renderMode;
         // Overlay canvases need a null camera for TMP_TextUtilities hit tests; other modes use the
         // canvas camera.
-        if (canvasRenderMode == RenderMode.ScreenSpaceOverlay)
+        if (pCanvas.renderMode == RenderMode.ScreenSpaceOverlay)
             pCamera = null;
         else
             pCamera = pCanvas.worldCamera;

@@ -165,8 +165,7 @@ public class ChatManager : MonoBehaviour, IPointerClickHandler
         currentConversationContainer.SetActive(true);
         existingConversations.Add(conversation[conversationIndex]);
         //Start conversation 
-        int index = 0; 
-        currentMessageIndex = index;
+        currentMessageIndex = 0;
         StartCoroutine(StartConversation(0, conversation[conversationIndex].messages));
         return;
     }

@@ -119,11 +119,9 @@ public class SearchEngine : MonoBehaviour
             });
         });
 
-        List<string> currentSubjectSentencesGUIDs = new List<string>();
-
         // Holds article GUIDs, repeated as in articlesOfThisSubject. They are passed with the
         // subject ID to listeners of SubjectClicked.
-        currentSubjectSentencesGUIDs = articlesOfThisSubject.Select(article => article.GUID).ToList();
+        List<string> currentSubjectSentencesGUIDs = articlesOfThisSubject.Select(article => article.GUID).ToList();
 
         GameManager.instance.SubjectClicked.Invoke(subjectID, currentSubjectSentencesGUIDs);
 

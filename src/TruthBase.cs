@@ -147,8 +147,7 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
             row.DisplayCellContent(sentence);
         }
 
-        List<string> sentenceAssignedToFallaciesGuids = new List<string>();
-        sentenceAssignedToFallaciesGuids = GameManager.instance.sentencesAssignedToFallacies.Select(sentence => sentence.GUID).ToList();
+        List<string> sentenceAssignedToFallaciesGuids = GameManager.instance.sentencesAssignedToFallacies.Select(sentence => sentence.GUID).ToList();
 
         LevelTruthSentences = GameManager.dictionary.Values.Where(sentence => sentence.isTrue && sentence.isRelevantFact).ToList();
         // Except compares by reference, so the same sentence objects from the dictionary must be
@@ -171,17 +170,14 @@ public class TruthBase : MonoBehaviour, IPointerClickHandler
             row.DisplayCellContent(sentence);
         }
 
-        List<string> missedGuids = new List<string>();
-        missedGuids = playerTableContentMissed.Select(sentence => sentence.GUID).ToList();
+        List<string> missedGuids = playerTableContentMissed.Select(sentence => sentence.GUID).ToList();
 
         pickedSentencesWhichAreTrue = sentenceAddedToTruthBase.Where(sentence => sentence.isTrue).ToList();
         List<Sentence> falsePickedSentences = sentenceAddedToTruthBase.Except(pickedSentencesWhichAreTrue).ToList();
 
-        List<string> incorrectlyAssignedGuids = new List<string>();
-        incorrectlyAssignedGuids = falsePickedSentences.Select(sentence => sentence.GUID).ToList();
+        List<string> incorrectlyAssignedGuids = falsePickedSentences.Select(sentence => sentence.GUID).ToList();
 
-        List<string> correctlyAssignedGuids = new List<string>();
-        correctlyAssignedGuids = pickedSentencesWhichAreTrue.Select(sentence => sentence.GUID).ToList();
+        List<string> correctlyAssignedGuids = pickedSentencesWhichAreTrue.Select(sentence => sentence.GUID).ToList();
 
         GameManager.instance.EndPanelOpened.Invoke(DateTime.UtcNow ,correctlyAssignedGuids, incorrectlyAssignedGuids, missedGuids);
 
