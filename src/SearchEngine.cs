@@ -119,11 +119,11 @@ public class SearchEngine : MonoBehaviour
             });
         });
 
-        // Holds article GUIDs, repeated as in articlesOfThisSubject. They are passed with the
-        // subject ID to listeners of SubjectClicked.
-        List<string> currentSubjectSentencesGUIDs = articlesOfThisSubject.Select(article => article.GUID).ToList();
+        // Repeated as in articlesOfThisSubject. They are passed with the subject ID to listeners
+        // of SubjectClicked.
+        List<string> currentSubjectArticleGuids = articlesOfThisSubject.Select(article => article.GUID).ToList();
 
-        GameManager.instance.SubjectClicked.Invoke(subjectID, currentSubjectSentencesGUIDs);
+        GameManager.instance.SubjectClicked.Invoke(subjectID, currentSubjectArticleGuids);
 
         // The count covers every link collected since the last reset, not only this search's
         // matches. The timing text is fixed.
